@@ -1,0 +1,23 @@
+/*
+ * The application: loads the theme and styles, creates the data store and opens the main window.
+ */
+using Avalonia;
+using Avalonia.Controls.ApplicationLifetimes;
+using Avalonia.Markup.Xaml;
+using QuickDocs.UI.Services;
+using QuickDocs.UI.Views;
+
+namespace QuickDocs.UI;
+
+public partial class App : Application
+{
+    public override void Initialize() => AvaloniaXamlLoader.Load(this);
+
+    public override void OnFrameworkInitializationCompleted()
+    {
+        QuickDocsDbContext.Abrir().Dispose();
+        if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
+            desktop.MainWindow = new MainWindow();
+        base.OnFrameworkInitializationCompleted();
+    }
+}
