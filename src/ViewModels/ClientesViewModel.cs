@@ -1,15 +1,20 @@
 /*
- * The client register: form, list, search.
+ * The client register: the form adds or edits a client, the list shows every saved client by
+ * name, narrowed by the search box.
  */
 using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using Microsoft.EntityFrameworkCore;
 using QuickDocs.Core.Models;
+using QuickDocs.UI.Services;
 
 namespace QuickDocs.UI.ViewModels;
 
 public partial class ClientesViewModel : ObservableObject
 {
+    private List<Cliente> _todos = new();
+
     [ObservableProperty] private string _nombre = "";
     [ObservableProperty] private string _cuit = "";
     [ObservableProperty] private string _email = "";
@@ -22,8 +27,80 @@ public partial class ClientesViewModel : ObservableObject
 
     public ObservableCollection<Cliente> Clientes { get; } = new();
 
-    [RelayCommand] private void Guardar() { }
-    [RelayCommand] private void Cancelar() { }
-    [RelayCommand] private void LimpiarBusqueda() { }
-    [RelayCommand] private void BorrarCliente(Cliente cliente) { }
+    public ClientesViewModel() => Cargar();
+
+    private void Cargar()
+    {
+        using var db = QuickDocsDbContext.Abrir();
+        _todos = db.Clientes.AsEnumerable().OrderBy(c => c.Nombre, StringComparer.CurrentCultureIgnoreCase).ToList();
+        Filtrar();
+    }
+
+    private void Filtrar()
+    {
+        var texto = TextoBusqueda.Trim();
+        Clientes.Clear();
+        foreach (var c in _todos.Where(c => texto.Length == 0
+                     || c.Nombre.Contains(texto, StringComparison.CurrentCultureIgnoreCase)
+                     || (c.Cuit ?? "").Contains(texto, StringComparison.CurrentCultureIgnoreCase)))
+            Clientes.Add(c);
+    }
+
+    partial void OnTextoBusquedaChanged(string value) => Filtrar();
+
+    partial void OnClienteSeleccionadoChanged(Cliente? value)
+    {
+        if (value is null) return;
+        Nombre = value.Nombre;
+        Cuit = value.Cuit ?? "";
+        Email = value.Email ?? "";
+        Telefono = value.Telefono ?? "";
+        Direccion = value.Direccion ?? "";
+        Localidad = value.Localidad ?? "";
+        IsEditing = true;
+    }
+
+    [RelayCommand]
+    private void Guardar()
+    {
+        if (string.IsNullOrWhiteSpace(Nombre)) return;
+        using (var db = QuickDocsDbContext.Abrir())
+        {
+            var cliente = IsEditing && ClienteSeleccionado is { } sel ? db.Clientes.Find(sel.Id) : null;
+            if (cliente is null)
+                db.Clientes.Add(cliente = new Cliente());
+            cliente.Nombre = Nombre.Trim();
+            cliente.Cuit = Cuit.Trim();
+            cliente.Email = Email.Trim();
+            cliente.Telefono = Telefono.Trim();
+            cliente.Direccion = Direccion.Trim();
+            cliente.Localidad = Localidad.Trim();
+            db.SaveChanges();
+        }
+        Cancelar();
+        Cargar();
+    }
+
+    [RelayCommand]
+    private void Cancelar()
+    {
+        ClienteSeleccionado = null;
+        IsEditing = false;
+        Nombre = Cuit = Email = Telefono = Direccion = Localidad = "";
+    }
+
+    [RelayCommand]
+    private void LimpiarBusqueda() => TextoBusqueda = "";
+
+    [RelayCommand]
+    private void BorrarCliente(Cliente cliente)
+    {
+        using (var db = QuickDocsDbContext.Abrir())
+        {
+            db.Clientes.Where(c => c.Id == cliente.Id).ExecuteDelete();
+        }
+        if (ClienteSeleccionado?.Id == cliente.Id)
+            Cancelar();
+        Cargar();
+    }
 }
