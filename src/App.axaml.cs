@@ -1,9 +1,12 @@
 /*
  * The application: loads the theme and styles, creates the data store and opens the main window.
  */
+using System.ComponentModel;
 using Avalonia;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
+using Avalonia.Media;
+using QuickDocs.UI.Converters;
 using QuickDocs.UI.Services;
 using QuickDocs.UI.Views;
 
@@ -11,7 +14,11 @@ namespace QuickDocs.UI;
 
 public partial class App : Application
 {
-    public override void Initialize() => AvaloniaXamlLoader.Load(this);
+    public override void Initialize()
+    {
+        TypeDescriptor.AddAttributes(typeof(IImage), new TypeConverterAttribute(typeof(RutaImagenConverter)));
+        AvaloniaXamlLoader.Load(this);
+    }
 
     public override void OnFrameworkInitializationCompleted()
     {
