@@ -28,4 +28,14 @@ public static class Entorno
         Environment.SetEnvironmentVariable("QUICKDOCS_DATA", carpeta);
         return carpeta;
     }
+
+    // The text of a written PDF, read with poppler's pdftotext.
+    public static string TextoPdf(string ruta)
+    {
+        using var proceso = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", $"-layout \"{ruta}\" -")
+            { RedirectStandardOutput = true })!;
+        var texto = proceso.StandardOutput.ReadToEnd();
+        proceso.WaitForExit();
+        return texto;
+    }
 }
