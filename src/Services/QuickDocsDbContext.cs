@@ -40,7 +40,7 @@ public class QuickDocsDbContext : DbContext
             .OnDelete(DeleteBehavior.Cascade);
 
     // Next number of a kind's own sequence, as 0001-00000012.
-    public string SiguienteNumero(TipoComprobante tipo)
+    private string SiguienteNumero(TipoComprobante tipo)
     {
         var ultimo = Documentos.Where(d => d.Tipo == tipo).Select(d => d.Numero).AsEnumerable()
             .Select(n => int.TryParse(n.Split('-').Last(), out var v) ? v : 0)

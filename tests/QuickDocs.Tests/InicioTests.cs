@@ -31,6 +31,13 @@ public class InicioTests
             menu[i].Command!.Execute(menu[i].CommandParameter);
             Assert.IsType(esperadas[i], vm.VistaActual);
         }
+        // Each document screen's Historial button goes through the same navigation.
+        foreach (var pantalla in new[] { "Presupuesto", "Remito", "Recibo", "NotaCredito" })
+        {
+            vm.NavegarCommand.Execute(pantalla);
+            ((dynamic)vm.VistaActual!.DataContext!).VerHistorialCommand.Execute(null);
+            Assert.IsType<HistorialView>(vm.VistaActual);
+        }
         ventana.Close();
     }
 
