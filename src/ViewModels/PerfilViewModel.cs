@@ -70,6 +70,7 @@ public partial class PerfilViewModel : ObservableObject
         if (Path.GetFullPath(ruta) != copia)
             archivo.CopyTo(copia, true);
         LogoPath = copia;
+        // Cleared first so that a new logo copied over the same path is shown again.
         LogoPreview = null;
         LogoPreview = copia;
         return true;
