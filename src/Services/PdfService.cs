@@ -148,6 +148,8 @@ public static class PdfService
     {
         private readonly SKDocument _pdf;
         private readonly SKTypeface _normal = Fuente("Regular"), _negrita = Fuente("Bold");
+        private readonly SKPaint _tinta = new() { Color = SKColors.Black, IsAntialias = true };
+        private readonly SKPaint _raya = new() { Color = SKColors.Gray, StrokeWidth = 1 };
         public SKCanvas Lienzo { get; private set; }
         public float Y { get; set; } = Margen;
 
@@ -162,7 +164,7 @@ public static class PdfService
             using var fuente = new SKFont(negrita ? _negrita : _normal, tamaño);
             Saltar(tamaño + 6);
             Y += tamaño + 6;
-            Lienzo.DrawText(texto, x, Y, fuente, new SKPaint { Color = SKColors.Black, IsAntialias = true });
+            Lienzo.DrawText(texto, x, Y, fuente, _tinta);
         }
 
         public void Fila(float[] columnas, string[] celdas, bool negrita)
@@ -171,13 +173,13 @@ public static class PdfService
             Saltar(16);
             Y += 16;
             for (var i = 0; i < celdas.Length; i++)
-                Lienzo.DrawText(celdas[i], columnas[i], Y, fuente, new SKPaint { Color = SKColors.Black, IsAntialias = true });
+                Lienzo.DrawText(celdas[i], columnas[i], Y, fuente, _tinta);
         }
 
         public void Linea()
         {
             Y += 8;
-            Lienzo.DrawLine(Margen, Y, Ancho - Margen, Y, new SKPaint { Color = SKColors.Gray, StrokeWidth = 1 });
+            Lienzo.DrawLine(Margen, Y, Ancho - Margen, Y, _raya);
         }
 
         private void Saltar(float alto)
@@ -188,6 +190,11 @@ public static class PdfService
             Y = Margen;
         }
 
-        public void Cerrar() => _pdf.EndPage();
+        public void Cerrar()
+        {
+            _pdf.EndPage();
+            foreach (var recurso in new IDisposable[] { _tinta, _raya, _normal, _negrita })
+                recurso.Dispose();
+        }
     }
 }
