@@ -48,9 +48,12 @@ public class QuickDocsDbContext : DbContext
         return $"0001-{ultimo + 1:D8}";
     }
 
-    // Adds a new document with its own number, or replaces a stored one's data and lines.
+    // Adds a new document with its own number, or replaces a stored one's data and lines. The lines
+    // are always written anew, so the ones a screen shows (stored or not) can be handed in as they are.
     public void GuardarDocumento(Documento doc)
     {
+        foreach (var detalle in doc.Detalles)
+            detalle.Id = 0;
         if (doc.Id == 0)
         {
             doc.Numero = SiguienteNumero(doc.Tipo);
@@ -59,8 +62,6 @@ public class QuickDocsDbContext : DbContext
         else
         {
             Detalles.RemoveRange(Detalles.Where(d => d.DocumentoId == doc.Id));
-            foreach (var detalle in doc.Detalles)
-                detalle.Id = 0;
             Documentos.Update(doc);
         }
         SaveChanges();

@@ -154,7 +154,6 @@ public partial class PresupuestoViewModel : ObservableObject, IEditorDocumento
     [RelayCommand]
     private void Emitir()
     {
-        Recalcular();
         var errores = new List<string>();
         if (string.IsNullOrWhiteSpace(NombreCliente)) errores.Add("Ingresá el nombre del cliente.");
         if (Detalles.Count == 0) errores.Add("Agregá al menos un artículo.");
@@ -169,8 +168,7 @@ public partial class PresupuestoViewModel : ObservableObject, IEditorDocumento
         doc.ClienteNombre = NombreCliente.Trim();
         doc.ClienteCuit = CuitCliente.Trim();
         doc.ClienteDireccion = DireccionCliente.Trim();
-        doc.Detalles = Detalles.Select(d => new DetallePresupuesto
-            { Descripcion = d.Descripcion, Marca = d.Marca, Cantidad = d.Cantidad, PrecioUnitario = d.PrecioUnitario }).ToList();
+        doc.Detalles = Detalles.ToList();
         doc.TipoDescuento = TipoDescuento;
         doc.DescuentoValor = MontoDescuento is null ? null : Numeros.TryLeer(DescuentoValor, out var v) ? v : null;
         doc.DescuentoMotivo = DescuentoMotivo.Trim();

@@ -133,7 +133,7 @@ public partial class RemitoViewModel : ObservableObject, IEditorDocumento
         doc.ClienteCuit = ClienteCuit.Trim();
         doc.ClienteDireccion = DireccionEntrega.Trim();
         doc.Observacion = Observacion.Trim();
-        doc.Detalles = Detalles.Select(d => new DetallePresupuesto { Descripcion = d.Descripcion, Marca = d.Marca, Cantidad = d.Cantidad }).ToList();
+        doc.Detalles = Detalles.ToList();
         using (var db = QuickDocsDbContext.Abrir())
         {
             db.GuardarDocumento(doc);
