@@ -14,6 +14,7 @@ namespace QuickDocs.UI.ViewModels;
 public partial class ArticulosViewModel : ObservableObject
 {
     private List<Articulo> _todos = new();
+    private int? _idEditado; // the article in the form, kept while the list reloads and loses its selection
 
     public string[] Tipos { get; } = ["Producto", "Servicio"];
     public string[] Unidades { get; } = ["Unidad", "Metro", "Kilogramo", "Litro", "Hora", "Caja"];
@@ -57,6 +58,7 @@ public partial class ArticulosViewModel : ObservableObject
         Marca = value.Marca ?? "";
         Precio = Numeros.Escribir(value.Precio);
         UnidadSeleccionada = value.UnidadMedida;
+        _idEditado = value.Id;
         IsEditando = true;
     }
 
@@ -66,7 +68,7 @@ public partial class ArticulosViewModel : ObservableObject
         if (string.IsNullOrWhiteSpace(Nombre) || !Numeros.TryLeer(Precio, out var precio) || precio < 0) return;
         using (var db = QuickDocsDbContext.Abrir())
         {
-            var articulo = IsEditando && ArticuloSeleccionado is { } sel ? db.Articulos.Find(sel.Id) : null;
+            var articulo = _idEditado is { } id ? db.Articulos.Find(id) : null;
             if (articulo is null)
                 db.Articulos.Add(articulo = new Articulo());
             articulo.Tipo = TipoSeleccionado;
@@ -84,6 +86,7 @@ public partial class ArticulosViewModel : ObservableObject
     private void CancelarEdicion()
     {
         ArticuloSeleccionado = null;
+        _idEditado = null;
         IsEditando = false;
         Nombre = Marca = Precio = "";
         TipoSeleccionado = Tipos[0];
@@ -100,7 +103,7 @@ public partial class ArticulosViewModel : ObservableObject
         {
             db.Articulos.Where(a => a.Id == articulo.Id).ExecuteDelete();
         }
-        if (ArticuloSeleccionado?.Id == articulo.Id)
+        if (_idEditado == articulo.Id)
             CancelarEdicion();
         Cargar();
     }

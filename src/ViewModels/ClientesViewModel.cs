@@ -14,6 +14,7 @@ namespace QuickDocs.UI.ViewModels;
 public partial class ClientesViewModel : ObservableObject
 {
     private List<Cliente> _todos = new();
+    private int? _idEditado; // the client in the form, kept while the list reloads and loses its selection
 
     [ObservableProperty] private string _nombre = "";
     [ObservableProperty] private string _cuit = "";
@@ -57,6 +58,7 @@ public partial class ClientesViewModel : ObservableObject
         Telefono = value.Telefono ?? "";
         Direccion = value.Direccion ?? "";
         Localidad = value.Localidad ?? "";
+        _idEditado = value.Id;
         IsEditing = true;
     }
 
@@ -66,7 +68,7 @@ public partial class ClientesViewModel : ObservableObject
         if (string.IsNullOrWhiteSpace(Nombre)) return;
         using (var db = QuickDocsDbContext.Abrir())
         {
-            var cliente = IsEditing && ClienteSeleccionado is { } sel ? db.Clientes.Find(sel.Id) : null;
+            var cliente = _idEditado is { } id ? db.Clientes.Find(id) : null;
             if (cliente is null)
                 db.Clientes.Add(cliente = new Cliente());
             cliente.Nombre = Nombre.Trim();
@@ -85,6 +87,7 @@ public partial class ClientesViewModel : ObservableObject
     private void Cancelar()
     {
         ClienteSeleccionado = null;
+        _idEditado = null;
         IsEditing = false;
         Nombre = Cuit = Email = Telefono = Direccion = Localidad = "";
     }
@@ -99,7 +102,7 @@ public partial class ClientesViewModel : ObservableObject
         {
             db.Clientes.Where(c => c.Id == cliente.Id).ExecuteDelete();
         }
-        if (ClienteSeleccionado?.Id == cliente.Id)
+        if (_idEditado == cliente.Id)
             Cancelar();
         Cargar();
     }

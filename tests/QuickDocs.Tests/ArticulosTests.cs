@@ -1,3 +1,4 @@
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using QuickDocs.UI.ViewModels;
 using QuickDocs.UI.Views;
@@ -6,7 +7,13 @@ namespace QuickDocs.Tests;
 
 public class ArticulosTests
 {
-    private static ArticulosViewModel Pantalla() => (ArticulosViewModel)new ArticulosView().DataContext!;
+    // The screen shown in a window, so that its list's selection is bound as in the program.
+    private static ArticulosViewModel Pantalla()
+    {
+        var vista = new ArticulosView();
+        new Window { Content = vista }.Show();
+        return (ArticulosViewModel)vista.DataContext!;
+    }
 
     private static void Alta(ArticulosViewModel vm, string tipo, string nombre, string marca, string precio)
     {
@@ -38,7 +45,11 @@ public class ArticulosTests
         Assert.True(vm.IsEditando);
         Assert.Equal("20000.75", vm.Precio);
         vm.Precio = "25000";
+        // The search empties the list and its selection; Guardar still updates the article being edited.
+        vm.TextoBusqueda = "repar";
+        Assert.Null(vm.ArticuloSeleccionado);
         vm.GuardarCommand.Execute(null);
+        Assert.Equal(25000m, Assert.Single(vm.ArticulosFiltrados).Precio);
         Assert.False(vm.IsEditando);
 
         vm.TextoBusqueda = "PRISTIS";

@@ -1,3 +1,4 @@
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using QuickDocs.UI.ViewModels;
 using QuickDocs.UI.Views;
@@ -6,7 +7,13 @@ namespace QuickDocs.Tests;
 
 public class ClientesTests
 {
-    private static ClientesViewModel Pantalla() => (ClientesViewModel)new ClientesView().DataContext!;
+    // The screen shown in a window, so that its list's selection is bound as in the program.
+    private static ClientesViewModel Pantalla()
+    {
+        var vista = new ClientesView();
+        new Window { Content = vista }.Show();
+        return (ClientesViewModel)vista.DataContext!;
+    }
 
     private static void Alta(ClientesViewModel vm, string nombre, string cuit)
     {
@@ -29,8 +36,11 @@ public class ClientesTests
         Assert.True(vm.IsEditing);
         Assert.Equal("30-11111111-1", vm.Cuit);
         vm.Localidad = "La Plata";
+        // The search empties the list and its selection; Guardar still updates the client being edited.
+        vm.TextoBusqueda = "zap";
+        Assert.Null(vm.ClienteSeleccionado);
         vm.GuardarCommand.Execute(null);
-        Assert.Equal(2, vm.Clientes.Count);
+        Assert.Equal("La Plata", Assert.Single(vm.Clientes).Localidad);
         Assert.False(vm.IsEditing);
 
         vm.TextoBusqueda = "2222";
