@@ -136,8 +136,8 @@ public static class PdfService
         foreach (var d in doc.Detalles)
         {
             string[] celdas = conPrecios
-                ? [d.Descripcion, d.Marca ?? "", d.Cantidad.ToString("0.##"), d.PrecioUnitario.ToString("C"), d.Subtotal.ToString("C")]
-                : [d.Descripcion, d.Marca ?? "", d.Cantidad.ToString("0.##")];
+                ? [d.Descripcion, d.Marca ?? "", d.Cantidad.ToString("G29"), d.PrecioUnitario.ToString("C"), d.Subtotal.ToString("C")]
+                : [d.Descripcion, d.Marca ?? "", d.Cantidad.ToString("G29")];
             hoja.Fila(columnas, celdas, false);
         }
         hoja.Linea();

@@ -33,7 +33,7 @@ public class RemitoTests
         vm.Observacion = "Portón negro";
         Linea(vm, "Ladrillo", "500");
         Assert.Equal("Cerámica Sur", vm.Detalles[0].Marca);
-        Linea(vm, "Arena", "2,5");
+        Linea(vm, "Arena", "2,125");
         vm.EmitirCommand.Execute(null);
 
         Assert.False(vm.TieneErrores);
@@ -43,7 +43,7 @@ public class RemitoTests
         Assert.Contains("Calle 7 1234", pdf);
         Assert.Contains("Portón negro", pdf);
         Assert.Contains("Cerámica Sur", pdf);
-        Assert.Contains("2,5", pdf);
+        Assert.Contains("2,125", pdf);
 
         vm.ClienteNombre = "Vecino del barrio";
         Linea(vm, "Arena", "1");
