@@ -162,18 +162,49 @@ public static class PdfService
         public void Texto(string texto, float tamaño, bool negrita = false, float x = Margen)
         {
             using var fuente = new SKFont(negrita ? _negrita : _normal, tamaño);
-            Saltar(tamaño + 6);
-            Y += tamaño + 6;
-            Lienzo.DrawText(texto, x, Y, fuente, _tinta);
+            foreach (var linea in Partir(texto, fuente, Ancho - Margen - x))
+            {
+                Saltar(tamaño + 6);
+                Y += tamaño + 6;
+                Lienzo.DrawText(linea, x, Y, fuente, _tinta);
+            }
         }
 
+        // Each cell takes as many lines as it needs within its column; the last column may reach the paper's edge.
         public void Fila(float[] columnas, string[] celdas, bool negrita)
         {
             using var fuente = new SKFont(negrita ? _negrita : _normal, 10);
-            Saltar(16);
-            Y += 16;
-            for (var i = 0; i < celdas.Length; i++)
-                Lienzo.DrawText(celdas[i], columnas[i], Y, fuente, _tinta);
+            var lineas = celdas.Select((c, i) => Partir(c, fuente, (i + 1 < columnas.Length ? columnas[i + 1] - 6 : Ancho) - columnas[i])).ToList();
+            for (var l = 0; l < lineas.Max(c => c.Count); l++)
+            {
+                Saltar(16);
+                Y += 16;
+                for (var i = 0; i < celdas.Length; i++)
+                    if (l < lineas[i].Count)
+                        Lienzo.DrawText(lineas[i][l], columnas[i], Y, fuente, _tinta);
+            }
+        }
+
+        // The text's own lines, each broken between words where it is wider than the width (a longer word stands alone).
+        private static List<string> Partir(string texto, SKFont fuente, float ancho)
+        {
+            var lineas = new List<string>();
+            foreach (var parrafo in texto.ReplaceLineEndings("\n").Split('\n'))
+            {
+                var linea = "";
+                foreach (var palabra in parrafo.Split(' '))
+                {
+                    if (linea.Length > 0 && fuente.MeasureText(linea + " " + palabra) > ancho)
+                    {
+                        lineas.Add(linea);
+                        linea = palabra;
+                    }
+                    else
+                        linea = linea.Length > 0 ? linea + " " + palabra : palabra;
+                }
+                lineas.Add(linea);
+            }
+            return lineas;
         }
 
         public void Linea()

@@ -15,7 +15,7 @@ public class ReciboTests
         var vm = (ReciboViewModel)new ReciboView().DataContext!;
         vm.Cliente = "Acme SA";
         vm.Monto = "1500,5";
-        vm.Concepto = "Pago de saldo";
+        vm.Concepto = "Pago de saldo\nFactura 0001-00000123";
         vm.FormaPagoIndex = 2;
         vm.EmitirCommand.Execute(null);
         Assert.Equal(("", "", 0), (vm.Cliente, vm.Monto, vm.FormaPagoIndex));
@@ -27,7 +27,7 @@ public class ReciboTests
         var primero = Entorno.TextoPdf(Path.Combine(carpeta, "PDF", "Recibo_0001-00000001.pdf"));
         Assert.Contains("Recibí de: Acme SA", primero);
         Assert.Contains("$ 1.500,50", primero);
-        Assert.Contains("Pago de saldo", primero);
+        Assert.Contains("Pago de saldo\nFactura 0001-00000123", primero);
         Assert.Contains("Transferencia", primero);
         Assert.Contains("Cheque", Entorno.TextoPdf(Path.Combine(carpeta, "PDF", "Recibo_0001-00000002.pdf")));
     }

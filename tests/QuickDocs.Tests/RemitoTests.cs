@@ -30,10 +30,11 @@ public class RemitoTests
         Assert.Equal(["Acme SA"], vm.ClientesSugeridos);
         vm.ClienteNombre = "Acme SA";
         Assert.Equal(("30-71234567-8", "Calle 7 1234"), (vm.ClienteCuit, vm.DireccionEntrega));
-        vm.Observacion = "Portón negro";
+        // A note wider than the page and a line wider than its column go on in further lines.
+        vm.Observacion = "Portón negro al fondo del pasillo, tocar timbre y esperar, entregar por la tarde después de las 15 hs a Marcelo";
         Linea(vm, "Ladrillo", "500");
         Assert.Equal("Cerámica Sur", vm.Detalles[0].Marca);
-        Linea(vm, "Arena", "2,125");
+        Linea(vm, "Arena fina lavada de río en bolsón de un metro cúbico para revoque", "2,125");
         vm.EmitirCommand.Execute(null);
 
         Assert.False(vm.TieneErrores);
@@ -42,8 +43,9 @@ public class RemitoTests
         Assert.Contains("Acme SA", pdf);
         Assert.Contains("Calle 7 1234", pdf);
         Assert.Contains("Portón negro", pdf);
+        Assert.Contains("Marcelo", pdf);
         Assert.Contains("Cerámica Sur", pdf);
-        Assert.Contains("2,125", pdf);
+        Assert.Matches(@"\n *Arena fina [^\n]* +2,125\n *para revoque\n", pdf);
 
         vm.ClienteNombre = "Vecino del barrio";
         Linea(vm, "Arena", "1");
