@@ -3,6 +3,7 @@
  * Emitir checks everything, saves the quote and writes its PDF; Convertir turns it into a Remito.
  */
 using System.Collections.ObjectModel;
+using System.Globalization;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using QuickDocs.Core.Models;
@@ -138,7 +139,7 @@ public partial class PresupuestoViewModel : ObservableObject, IEditorDocumento
         _detalleEnEdicion = detalle;
         NuevoArticuloDescripcion = detalle.Descripcion;
         NuevoArticuloMarca = detalle.Marca ?? "";
-        NuevoArticuloCantidad = detalle.Cantidad.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        NuevoArticuloCantidad = detalle.Cantidad.ToString(CultureInfo.InvariantCulture);
         NuevoArticuloPrecio = Numeros.Escribir(detalle.PrecioUnitario);
     }
 
