@@ -2,7 +2,6 @@ using Avalonia.Headless.XUnit;
 using QuickDocs.Core.Models;
 using QuickDocs.UI.Services;
 using QuickDocs.UI.ViewModels;
-using QuickDocs.UI.Views;
 
 namespace QuickDocs.Tests;
 
@@ -14,12 +13,12 @@ public class HistorialTests
         using var db = QuickDocsDbContext.Abrir();
         var hoy = DateTime.Today;
         db.GuardarDocumento(new Documento { Tipo = TipoComprobante.Presupuesto, Fecha = hoy, ClienteNombre = "Acme SA", Total = 100,
-            FechaVencimiento = hoy.Date.AddDays(15), Detalles = [new DetallePresupuesto { Descripcion = "Cable", Cantidad = 2, PrecioUnitario = 50 }] });
+            FechaVencimiento = hoy.AddDays(15), Detalles = [new DetallePresupuesto { Descripcion = "Cable", Cantidad = 2, PrecioUnitario = 50 }] });
         db.GuardarDocumento(new Documento { Tipo = TipoComprobante.Remito, Fecha = hoy.AddDays(-3), ClienteNombre = "Juan Pérez",
             Detalles = [new DetallePresupuesto { Descripcion = "Arena", Cantidad = 1 }] });
         db.GuardarDocumento(new Documento { Tipo = TipoComprobante.Recibo, Fecha = hoy.AddDays(-20), ClienteNombre = "ACME SA", Total = 50, FormaPago = "Qr" });
         db.GuardarDocumento(new Documento { Tipo = TipoComprobante.NotaCredito, Fecha = hoy.AddDays(-40), ClienteNombre = "Gómez", Total = 10,
-            FechaVencimiento = hoy.Date.AddDays(-10) });
+            FechaVencimiento = hoy.AddDays(-10) });
     }
 
     [AvaloniaFact]
@@ -37,8 +36,8 @@ public class HistorialTests
 
         var documentos = vm.Documentos.ToList();
         vm.EditarDocumentoCommand.Execute(documentos[0]);
-        Assert.Equal(("Acme SA", "15", 1), (((PresupuestoViewModel)main.VistaActual!.DataContext!).NombreCliente,
-            ((PresupuestoViewModel)main.VistaActual.DataContext!).DiasValidez, ((PresupuestoViewModel)main.VistaActual.DataContext!).Detalles.Count));
+        var presupuesto = (PresupuestoViewModel)main.VistaActual!.DataContext!;
+        Assert.Equal(("Acme SA", "15", 1), (presupuesto.NombreCliente, presupuesto.DiasValidez, presupuesto.Detalles.Count));
         vm.EditarDocumentoCommand.Execute(documentos[1]);
         Assert.Equal("Arena", Assert.Single(((RemitoViewModel)main.VistaActual!.DataContext!).Detalles).Descripcion);
         vm.EditarDocumentoCommand.Execute(documentos[2]);

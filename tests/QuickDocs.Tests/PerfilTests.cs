@@ -2,7 +2,6 @@ using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Media.Imaging;
 using Avalonia.VisualTree;
-using QuickDocs.Core.Models;
 using QuickDocs.UI.Services;
 using QuickDocs.UI.ViewModels;
 using QuickDocs.UI.Views;

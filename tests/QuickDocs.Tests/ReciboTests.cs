@@ -1,5 +1,4 @@
 using Avalonia.Headless.XUnit;
-using QuickDocs.Core.Models;
 using QuickDocs.UI.Services;
 using QuickDocs.UI.ViewModels;
 using QuickDocs.UI.Views;
